@@ -1,0 +1,29 @@
+using UnityEngine;
+using MySql.Data.MySqlClient;
+using TMPro;
+
+public class MysqlConnect : MonoBehaviour
+{
+    string server_ip = "203.0.113.10";
+    string db_id = "<db_user>";
+    string db_pw = "<db_password>";
+    string db_name = "fct";
+
+    public MySqlConnection Connection()
+    {
+        MySqlConnection conn = new MySqlConnection(string.Format("server={0};uid={1};pwd={2};database={3};charset=utf8 ;",server_ip,db_id,db_pw,db_name));
+        return conn;
+    }
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,173 @@
+using UnityEngine;
+using MySql.Data;
+using MySql.Data.MySqlClient;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public class NodeManager : MonoBehaviour
+{
+    private GameObject spawn_object;
+    private GameObject parent;
+    public GameObject[] panels;  
+        
+    void Start()
+    {
+        Init();
+    }
+
+    Vector3 Return_RandomPosition(GameObject rangeObject)
+    {
+        Vector3 RagingObj = rangeObject.transform.position;
+        BoxCollider RagingObjCollider = rangeObject.GetComponent<BoxCollider>();
+        
+        float RagingObj_x = RagingObjCollider.bounds.size.x;
+        float RagingObj_y;
+        float RagingObj_z = RagingObjCollider.bounds.size.z;
+        
+        RagingObj_x = (Random.Range((RagingObj_x / 2) * -1 + 1, (RagingObj_x / 2) - 1));
+        RagingObj_y = 0.5f;
+        RagingObj_z = (Random.Range((RagingObj_z / 2) * -1 + 1, (RagingObj_z / 2) - 1));
+            
+        Vector3 vec = new Vector3(RagingObj_x, RagingObj_y, RagingObj_z);
+        return RagingObj + vec;
+    }
+
+    void draw(int table, string name, string mesh){
+        switch (table){
+            case 0:
+                spawn_object = Resources.Load<GameObject>("Prefabs/AS Data");
+                name = "as " + name;
+                parent = GameObject.Find("as_panel");
+                break;
+            case 1:
+                spawn_object = Resources.Load<GameObject>("Prefabs/HW Data");
+                name = "hardware " + name;
+                parent = GameObject.Find("hw_panel");
+                break;
+            case 2:
+                spawn_object = Resources.Load<GameObject>("Prefabs/SW Data");
+                name = "software " + name;
+                parent = GameObject.Find("sw_panel");
+                break;
+            case 3:
+                spawn_object = Resources.Load<GameObject>("Prefabs/CVE Data");
+                name = "vulnerability " + name;
+                parent = GameObject.Find("persona_panel");
+                break;
+            case 4:
+                spawn_object = Resources.Load<GameObject>("Prefabs/Persona Data");
+                name = "persona " + name;
+                parent = GameObject.Find("persona_panel");
+                break;
+        }
+
+        // Prefabs 폴더의 prefab을 parent 범위 안의 임의 위치에 생성
+        GameObject node = Instantiate(spawn_object, Return_RandomPosition(parent), Quaternion.identity);
+        
+        // 보관함 정리
+        node.transform.parent = parent.transform;
+
+        TextMesh textMesh = node.transform.Find("ID_text").GetComponent<TextMesh>();
+        textMesh.text = mesh;
+        textMesh.fontSize = 12;
+        textMesh.color = new UnityEngine.Color(0, 0, 0, 0.5f);
+        node.name = name;
+    }
+
+    void Init()
+    {    
+        // tag가 data_panel인 Panel(AS, Hardware...) 다 찾아오기
+        panels = GameObject.FindGameObjectsWithTag("data_panel");
+
+        var mysql = new MysqlConnect();
+        MySqlConnection conn = mysql.Connection();
+        MySqlCommand cmd = new MySqlCommand();
+        string sql;
+        string asn;
+        string AS_text;
+        conn.Open();
+        
+        //------------------------------------------
+        //AS table
+        sql = "select * from autonomous_system where asn=3786;" ;
+        cmd.CommandText = sql; //실행값에 대입
+        cmd.Connection = conn; //커넥션에 대입
+        var rs = cmd.ExecuteReader();
+        while(rs.Read())
+        {
+            asn = rs["asn"].ToString(); // AS_id
+            AS_text = string.Format("as {0}", rs["asn"].ToString()); // AS-info
+            draw(0, asn, AS_text);
+        }
+        rs.Close();
+
+        string hw_name;
+        string hw_id;
+
+        sql = "select * from hardware;" ;
+        cmd.CommandText = sql; //실행값에 대입
+        cmd.Connection = conn; //커넥션에 대입
+        rs = cmd.ExecuteReader();
+        while(rs.Read())
+        {
+            hw_name = rs["hw_name"].ToString(); // HW_name
+            hw_id = rs["hw_id"].ToString(); // HW_id
+            draw(1, hw_id, hw_name);
+        }
+        rs.Close();
+
+        sql = "SELECT * FROM software;";
+        cmd.CommandText = sql; //실행값에 대입
+        cmd.Connection = conn; //커넥션에 대입
+        rs = cmd.ExecuteReader();
+        while(rs.Read())
+        {   
+            string sw_name = string.Format("{0} v{1}", rs["sw_name"].ToString(), rs["sw_version"].ToString()); // name이 중복이기 때문에 version도 같이받아줌
+            string sw_id = rs["sw_id"].ToString(); // SW_id
+            draw(2, sw_id, sw_name); 
+        }
+        rs.Close();
+
+        sql = "SELECT * FROM vulnerability;";
+        cmd.CommandText = sql; //실행값에 대입
+        cmd.Connection = conn; //커넥션에 대입
+        rs = cmd.ExecuteReader();
+        while(rs.Read())
+        {
+            string name = rs["name"].ToString();
+            string vulnerability_id = rs["vulnerability_id"].ToString();
+            draw(3, vulnerability_id, name); 
+        }
+        rs.Close();
+        
+        // Toggle AddListener
+        GameObject[] toggles = GameObject.FindGameObjectsWithTag("index");
+        foreach (var t in toggles){
+            t.GetComponent<Toggle>().onValueChanged.AddListener(PanelToggle);
+        }
+        conn.Close();
+
+        // Edge 생성시작
+        EdgeManager edge_manager = new EdgeManager();
+        edge_manager.CreateAllEdge();
+        
+    }
+    public void PanelToggle(bool _bool)
+    {   
+        if (!_bool){
+            var toggle_name = EventSystem.current.currentSelectedGameObject.name;
+            GameObject.Find(toggle_name + "_panel").SetActive(_bool);    
+        }
+        if (_bool)
+        {
+            string panel_name = EventSystem.current.currentSelectedGameObject.name + "_panel";
+            GameObject panel = GameObject.Find("PanelGroup").transform.Find(panel_name).gameObject;
+            panel.SetActive(true);
+        }
+    } 
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+}
