@@ -138,7 +138,7 @@ public class DataScript :MonoBehaviour
 
                         while (reader.Read())
                         {
-                            if (!reader["start"].ToString().Split(' ')[0].Equals(reader["end"].ToString().Split(' ')[0])) {
+                            if (reader["end"].ToString().Split(' ')[0].Equals(data_attr[i])) {
                                 edges[i].Add(reader["end"].ToString());
                                 edge_children.Add(reader["end"].ToString());
                             }

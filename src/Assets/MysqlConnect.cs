@@ -4,9 +4,9 @@ using TMPro;
 
 public class MysqlConnect : MonoBehaviour
 {
-    string server_ip = "203.0.113.10";
-    string db_id = "<db_user>";
-    string db_pw = "<db_password>";
+    string server_ip = System.Environment.GetEnvironmentVariable("FCT_DB_SERVER") ?? "203.0.113.10";
+    string db_id = System.Environment.GetEnvironmentVariable("FCT_DB_USER") ?? "<db_user>";
+    string db_pw = System.Environment.GetEnvironmentVariable("FCT_DB_PASSWORD") ?? "<db_password>";
     string db_name = "fct";
 
     public MySqlConnection Connection()

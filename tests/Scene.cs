@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using System.Linq;
+using MySql.Data.MySqlClient;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+// the stand-in holds one scene
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The example's scene, started on the rows of data.sql, through the scripts' own connection.
+static class Scene
+{
+    public static void Start()
+    {
+        using (MySqlConnection connection = new MysqlConnect().Connection())
+        {
+            connection.Open();
+            new MySqlCommand(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.sql")), connection).ExecuteNonQuery();
+        }
+        UnityEngine.Random.InitState(7);
+        Example.Build();
+        Engine.Frame(Example.FrameTime);
+    }
+
+    public static void Do(string line) => Assert.Null(Example.Do(line));
+
+    public static string[] Content() => GameObject.Find("Content").GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text).ToArray();
+
+    public static string[] Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag).Select(g => g.name).OrderBy(n => n).ToArray();
+
+    // each edge drawn as "start - end (material)", sorted
+    public static string[] Edges()
+    {
+        GameObject[] nodes = GameObject.FindGameObjectsWithTag("data_sprite").Concat(GameObject.FindGameObjectsWithTag("selected")).ToArray();
+        Func<Vector3, string> at = p => nodes.Single(n => n.transform.position.Equals(p)).name;
+        return GameObject.FindGameObjectsWithTag("edge").Select(e => e.GetComponent<LineRenderer>())
+            .Select(e => at(e.GetPosition(0)) + " - " + at(e.GetPosition(1)) + " (" + e.material.name + ")").OrderBy(e => e).ToArray();
+    }
+
+    public static readonly string[] AllEdges =
+    {
+        "as 3786 - hardware 1 (CVE material)", "as 3786 - hardware 2 (CVE material)", "hardware 1 - software 2 (CVE material)",
+        "hardware 2 - software 1 (CVE material)", "software 1 - software 3 (AS material)", "software 1 - vulnerability 1 (CVE material)",
+        "software 2 - vulnerability 2 (CVE material)",
+    };
+}
