@@ -140,15 +140,24 @@ public static class Example
         return null;
     }
 
+    static GameObject[] Nodes() => GameObject.FindGameObjectsWithTag("data_sprite").Concat(GameObject.FindGameObjectsWithTag("selected")).ToArray();
+
+    // each edge drawn, as "start - end (material)"; an end out of sight by its position
+    public static string[] Edges()
+    {
+        GameObject[] nodes = Nodes();
+        Func<Vector3, string> at = p => nodes.FirstOrDefault(n => n.transform.position.Equals(p))?.name ?? p.ToString();
+        return GameObject.FindGameObjectsWithTag("edge").Select(e => e.GetComponent<LineRenderer>())
+            .Select(e => string.Format("{0} - {1} ({2})", at(e.GetPosition(0)), at(e.GetPosition(1)), e.material.name)).ToArray();
+    }
+
     // what the screen would show
     public static string Show()
     {
-        GameObject[] nodes = GameObject.FindGameObjectsWithTag("data_sprite").Concat(GameObject.FindGameObjectsWithTag("selected")).ToArray();
-        Func<Vector3, string> at = p => nodes.FirstOrDefault(n => n.transform.position.Equals(p))?.name ?? p.ToString();
+        GameObject[] nodes = Nodes();
         return "nodes:" + string.Concat(nodes.Select(n => string.Format("\n  {0} on {1}, \"{2}\"{3} (alpha {4})", n.name, n.transform.parent.gameObject.name,
                 n.transform.Find("ID_text").GetComponent<TextMesh>().text, n.tag == "selected" ? ", selected" : "", n.GetComponent<Renderer>().material.color.a)))
-            + "\nedges:" + string.Concat(GameObject.FindGameObjectsWithTag("edge").Select(e => e.GetComponent<LineRenderer>())
-                .Select(e => string.Format("\n  {0} - {1} ({2})", at(e.GetPosition(0)), at(e.GetPosition(1)), e.material.name)))
+            + "\nedges:" + string.Concat(Edges().Select(e => "\n  " + e))
             + "\npanels shown: " + string.Join(", ", panels.Select(p => p + "_panel").Where(p => GameObject.Find(p) != null))
             + "\ncontent:" + string.Concat(GameObject.Find("Content").GetComponentsInChildren<TextMeshProUGUI>().Select(t => "\n  " + t.text))
             + "\ncamera: " + Camera.main.transform.position

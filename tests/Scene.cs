@@ -30,14 +30,7 @@ static class Scene
 
     public static string[] Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag).Select(g => g.name).OrderBy(n => n).ToArray();
 
-    // each edge drawn as "start - end (material)", sorted
-    public static string[] Edges()
-    {
-        GameObject[] nodes = GameObject.FindGameObjectsWithTag("data_sprite").Concat(GameObject.FindGameObjectsWithTag("selected")).ToArray();
-        Func<Vector3, string> at = p => nodes.Single(n => n.transform.position.Equals(p)).name;
-        return GameObject.FindGameObjectsWithTag("edge").Select(e => e.GetComponent<LineRenderer>())
-            .Select(e => at(e.GetPosition(0)) + " - " + at(e.GetPosition(1)) + " (" + e.material.name + ")").OrderBy(e => e).ToArray();
-    }
+    public static string[] Edges() => Example.Edges().OrderBy(e => e).ToArray();
 
     public static readonly string[] AllEdges =
     {
