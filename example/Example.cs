@@ -16,7 +16,6 @@ public static class Example
     public static void Main()
     {
         Build();
-        Engine.Frame(FrameTime);
         Console.WriteLine(Show());
         string line;
         while ((line = Console.ReadLine()) != null)
@@ -35,6 +34,7 @@ public static class Example
 
     static void Toggle(string name, string tag, bool on) => new GameObject(name) { tag = tag }.AddComponent<Toggle>().isOn = on;
 
+    // the scene, then its first frame, where the scripts start
     public static void Build()
     {
         Engine.Clear();
@@ -84,6 +84,7 @@ public static class Example
         creator.rangeObject = Box("Range", "Untagged", new Vector3(0, -10, 30), new Vector3(20, 0.1f, 10));
         creator.spawnObject = new GameObject("Spawn");
         Resources.Register("Prefabs/Spawn", creator.spawnObject);
+        Engine.Frame(FrameTime);
     }
 
     // one typed line; an error message, or null when it was done
@@ -151,6 +152,8 @@ public static class Example
             .Select(e => string.Format("{0} - {1} ({2})", at(e.GetPosition(0)), at(e.GetPosition(1)), e.material.name)).ToArray();
     }
 
+    public static string[] Content() => GameObject.Find("Content").GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text).ToArray();
+
     // what the screen would show
     public static string Show()
     {
@@ -159,7 +162,7 @@ public static class Example
                 n.transform.Find("ID_text").GetComponent<TextMesh>().text, n.tag == "selected" ? ", selected" : "", n.GetComponent<Renderer>().material.color.a)))
             + "\nedges:" + string.Concat(Edges().Select(e => "\n  " + e))
             + "\npanels shown: " + string.Join(", ", panels.Select(p => p + "_panel").Where(p => GameObject.Find(p) != null))
-            + "\ncontent:" + string.Concat(GameObject.Find("Content").GetComponentsInChildren<TextMeshProUGUI>().Select(t => "\n  " + t.text))
+            + "\ncontent:" + string.Concat(Content().Select(t => "\n  " + t))
             + "\ncamera: " + Camera.main.transform.position
             + "\ncreated: " + (GameObject.Find("Creator").GetComponentsInChildren<Transform>().Length - 1);
     }

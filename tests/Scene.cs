@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using MySql.Data.MySqlClient;
-using TMPro;
 using UnityEngine;
 using Xunit;
 
@@ -21,12 +20,11 @@ static class Scene
         }
         UnityEngine.Random.InitState(7);
         Example.Build();
-        Engine.Frame(Example.FrameTime);
     }
 
     public static void Do(string line) => Assert.Null(Example.Do(line));
 
-    public static string[] Content() => GameObject.Find("Content").GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text).ToArray();
+    public static string[] Content() => Example.Content();
 
     public static string[] Tagged(string tag) => GameObject.FindGameObjectsWithTag(tag).Select(g => g.name).OrderBy(n => n).ToArray();
 
