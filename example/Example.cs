@@ -120,7 +120,7 @@ public static class Example
                 Input.mousePosition = new Vector3(900, 500, 0);
                 Input.held[1] = true;
                 Input.axes["Mouse X"] = number;
-                Input.axes["Mouse Y"] = float.Parse(rest.Split(' ').Last(), CultureInfo.InvariantCulture);
+                Input.axes["Mouse Y"] = float.TryParse(rest.Split(' ').Last(), NumberStyles.Float, CultureInfo.InvariantCulture, out float dy) ? dy : 0;
                 Engine.Frame(FrameTime);
                 Input.held[1] = false;
                 Input.up[1] = true;

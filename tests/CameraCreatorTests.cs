@@ -37,6 +37,8 @@ public class CameraCreatorTests
         Scene.Do("home");
         Assert.Equal(new Vector3(0, 1.28f, -43.77f), Camera.position);
         AssertLooksAtTarget();
+        Scene.Do("drag x");   // no numbers: no turn
+        Assert.Equal(new Vector3(0, 1.28f, -43.77f), Camera.position);
     }
 
     [Fact]

@@ -25,8 +25,8 @@ public class ClickTests
         Assert.Equal(new[] { "H/W 이름", "core router", "H/W IP 주소", "203.0.113.5", "사용된 소프트웨어", "OpenSSH 8.2", "파악된 취약점", "CVE-2020-15778" }, Scene.Content());
         Scene.Do("click software 1");
         Assert.Equal(new[] { "S/W 이름", "nginx 1.18", "사용 프로토콜", "HTTP", "파악된 취약점", "CVE-2021-23017" }, Scene.Content());
-        Scene.Do("click software 3");   // no protocol
-        Assert.Equal(new[] { "S/W 이름", "libssl 1.1" }, Scene.Content());
+        Scene.Do("click software 3");   // no version, no protocol
+        Assert.Equal(new[] { "S/W 이름", "libssl " }, Scene.Content());
         Scene.Do("click vulnerability 2");
         Assert.Equal(new[] { "파악된 취약점", "CVE-2020-15778" }, Scene.Content());
     }

@@ -217,7 +217,7 @@ public class DataScript :MonoBehaviour
 
                             GameObject attr_1 = Instantiate(attributes, new Vector3(0, 0, 0), Quaternion.identity);  // 속성 A
                             attr_1.transform.SetParent(GameObject.Find("Content").transform);
-                            attr_1.transform.GetComponent<TextMeshProUGUI>().text = table_rows[1][0]["hw_name"];
+                            attr_1.transform.GetComponent<TextMeshProUGUI>().text = table_rows[1][0].GetValueOrDefault("hw_name");
 
                             List<string> device = new List<string>();
 
@@ -272,7 +272,7 @@ public class DataScript :MonoBehaviour
 
                             GameObject attr_1 = Instantiate(attributes, new Vector3(0, 0, 0), Quaternion.identity);  // 속성 A
                             attr_1.transform.SetParent(GameObject.Find("Content").transform);
-                            attr_1.transform.GetComponent<TextMeshProUGUI>().text = table_rows[2][0]["sw_name"] + " " + table_rows[2][0]["sw_version"];
+                            attr_1.transform.GetComponent<TextMeshProUGUI>().text = table_rows[2][0].GetValueOrDefault("sw_name") + " " + table_rows[2][0].GetValueOrDefault("sw_version");
                             if (table_rows[2][0].ContainsKey("protocol"))
                             {
                                 GameObject col_2 = Instantiate(columns, new Vector3(0, 0, 0), Quaternion.identity);  // 콜럼 B
@@ -304,7 +304,7 @@ public class DataScript :MonoBehaviour
                     {
                         GameObject attr_y = Instantiate(attributes, new Vector3(0, 0, 0), Quaternion.identity); // 속성 C (Software)
                         attr_y.transform.SetParent(GameObject.Find("Content").transform);
-                        attr_y.transform.GetComponent<TextMeshProUGUI>().text = table_rows[2][i]["sw_name"] + " " + table_rows[2][i]["sw_version"];
+                        attr_y.transform.GetComponent<TextMeshProUGUI>().text = table_rows[2][i].GetValueOrDefault("sw_name") + " " + table_rows[2][i].GetValueOrDefault("sw_version");
                     }
                 }
 
@@ -318,7 +318,7 @@ public class DataScript :MonoBehaviour
                     {
                         GameObject attr_z = Instantiate(attributes, new Vector3(0, 0, 0), Quaternion.identity); // 속성 D (Vulnerability)
                         attr_z.transform.SetParent(GameObject.Find("Content").transform);
-                        attr_z.transform.GetComponent<TextMeshProUGUI>().text = table_rows[3][i]["name"];
+                        attr_z.transform.GetComponent<TextMeshProUGUI>().text = table_rows[3][i].GetValueOrDefault("name");
                     }
                 }
 

@@ -76,7 +76,7 @@ public class EdgeManager : MonoBehaviour
             GameObject start_obj = GameObject.Find(start);
             GameObject end_obj = GameObject.Find(end);
 
-            if (start_obj.tag.Equals("selected") || end_obj.tag.Equals("selected")) {
+            if (start_obj != null && end_obj != null && (start_obj.tag.Equals("selected") || end_obj.tag.Equals("selected"))) {
                 GameObject _new_obj = new GameObject("Edge");
                 LineRenderer _renderer = _new_obj.AddComponent<LineRenderer>();
 
@@ -119,7 +119,7 @@ public class EdgeManager : MonoBehaviour
             string start = rdr["start"].ToString();
             string end = rdr["end"].ToString();
 
-            if (!end.Split(' ')[0].Equals("network")) {
+            if (!end.Split(' ')[0].Equals("network") && GameObject.Find(start) != null && GameObject.Find(end) != null) {   // an end not drawn or hidden gets no edge
                 GameObject _new_obj = new GameObject("Edge");
                 LineRenderer _renderer = _new_obj.AddComponent<LineRenderer>();
 
