@@ -118,8 +118,10 @@ public class EdgeManager : MonoBehaviour
         {
             string start = rdr["start"].ToString();
             string end = rdr["end"].ToString();
+            GameObject start_obj = GameObject.Find(start);
+            GameObject end_obj = GameObject.Find(end);
 
-            if (!end.Split(' ')[0].Equals("network") && GameObject.Find(start) != null && GameObject.Find(end) != null) {   // an end not drawn or hidden gets no edge
+            if (!end.Split(' ')[0].Equals("network") && start_obj != null && end_obj != null) {   // an end not drawn or hidden gets no edge
                 GameObject _new_obj = new GameObject("Edge");
                 LineRenderer _renderer = _new_obj.AddComponent<LineRenderer>();
 
@@ -134,8 +136,6 @@ public class EdgeManager : MonoBehaviour
 
                 _renderer.startWidth = 0.2f;
                 _renderer.endWidth = 0.2f;
-                GameObject start_obj = GameObject.Find(start);
-                GameObject end_obj = GameObject.Find(end);
 
                 _renderer.SetPosition(0, start_obj.transform.position);
                 _renderer.SetPosition(1, end_obj.transform.position);
