@@ -11,6 +11,8 @@ public class ToggleTests
         Assert.Null(GameObject.Find("hw_panel"));
         Assert.Null(GameObject.Find("hardware 1"));
         Assert.NotNull(GameObject.Find("sw_panel"));
+        Scene.Do("click as 3786");   // what hangs under the hidden nodes still lights up
+        Assert.Equal(new[] { "as 3786", "software 1", "software 2", "vulnerability 1", "vulnerability 2" }, Scene.Tagged("selected"));
         Scene.Do("on hw");
         Assert.NotNull(GameObject.Find("hw_panel"));
         Assert.NotNull(GameObject.Find("hardware 1"));

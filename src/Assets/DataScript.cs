@@ -327,6 +327,7 @@ public class DataScript :MonoBehaviour
                     if (!edge_children[i].ToString().Split(' ')[0].Equals("network"))
                     {
                         GameObject children = GameObject.Find(edge_children[i].ToString());
+                        if (children == null) continue;   // a node on a hidden panel is left as it is
                         children.tag = "selected";
                         colorManager.setColorTransparency(children, 0.7f);
                     }
