@@ -326,17 +326,17 @@ public class DataScript :MonoBehaviour
                 {
                     if (!edge_children[i].ToString().Split(' ')[0].Equals("network"))
                     {
-                        GameObject children = GameObject.Find(edge_children[i].ToString());
-                        if (children == null) continue;   // a node on a hidden panel is left as it is
-                        children.tag = "selected";
-                        colorManager.setColorTransparency(children, 0.7f);
+                        GameObject child = GameObject.Find(edge_children[i].ToString());
+                        if (child == null) continue;   // a node on a hidden panel is left as it is
+                        child.tag = "selected";
+                        colorManager.setColorTransparency(child, 0.7f);
                     }
                 }
 
-                GameObject EdgeManager = GameObject.Find("EdgeManager");
-                if (EdgeManager.GetComponent<EdgeManager>().edge_type.Equals("선택 노드만 표시"))
+                GameObject edge_manager = GameObject.Find("EdgeManager");
+                if (edge_manager.GetComponent<EdgeManager>().edge_type.Equals("선택 노드만 표시"))
                 {
-                    EdgeManager.GetComponent<EdgeManager>().DrawSelectedEdge();
+                    edge_manager.GetComponent<EdgeManager>().DrawSelectedEdge();
                 }
             }
         }

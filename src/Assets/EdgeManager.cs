@@ -26,9 +26,9 @@ public class EdgeManager : MonoBehaviour
         }
     }
 
-    public void DrawEdge(bool _bool)
+    public void DrawEdge(bool isOn)
     {
-        if (_bool)
+        if (isOn)
         {
             DestroyAllEdge();   // All Edge 제거
             GameObject sender = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject; // 클릭된 게임 오프젝트

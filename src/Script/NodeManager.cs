@@ -17,22 +17,22 @@ public class NodeManager : MonoBehaviour
 
     Vector3 Return_RandomPosition(GameObject rangeObject)
     {
-        Vector3 RagingObj = rangeObject.transform.position;
-        BoxCollider RagingObjCollider = rangeObject.GetComponent<BoxCollider>();
+        Vector3 originPosition = rangeObject.transform.position;
+        BoxCollider rangeCollider = rangeObject.GetComponent<BoxCollider>();
         
-        float RagingObj_x = RagingObjCollider.bounds.size.x;
-        float RagingObj_y;
-        float RagingObj_z = RagingObjCollider.bounds.size.z;
+        float range_X = rangeCollider.bounds.size.x;
+        float range_Y;
+        float range_Z = rangeCollider.bounds.size.z;
         
-        RagingObj_x = (Random.Range((RagingObj_x / 2) * -1 + 1, (RagingObj_x / 2) - 1));
-        RagingObj_y = 0.5f;
-        RagingObj_z = (Random.Range((RagingObj_z / 2) * -1 + 1, (RagingObj_z / 2) - 1));
+        range_X = (Random.Range((range_X / 2) * -1 + 1, (range_X / 2) - 1));
+        range_Y = 0.5f;
+        range_Z = (Random.Range((range_Z / 2) * -1 + 1, (range_Z / 2) - 1));
             
-        Vector3 vec = new Vector3(RagingObj_x, RagingObj_y, RagingObj_z);
-        return RagingObj + vec;
+        Vector3 vec = new Vector3(range_X, range_Y, range_Z);
+        return originPosition + vec;
     }
 
-    void draw(int table, string name, string mesh){
+    void draw(int table, string name, string text){
         switch (table){
             case 0:
                 spawn_object = Resources.Load<GameObject>("Prefabs/AS Data");
@@ -68,7 +68,7 @@ public class NodeManager : MonoBehaviour
         node.transform.parent = parent.transform;
 
         TextMesh textMesh = node.transform.Find("ID_text").GetComponent<TextMesh>();
-        textMesh.text = mesh;
+        textMesh.text = text;
         textMesh.fontSize = 12;
         textMesh.color = new UnityEngine.Color(0, 0, 0, 0.5f);
         node.name = name;
@@ -152,13 +152,13 @@ public class NodeManager : MonoBehaviour
         edge_manager.CreateAllEdge();
         
     }
-    public void PanelToggle(bool _bool)
+    public void PanelToggle(bool isOn)
     {   
-        if (!_bool){
+        if (!isOn){
             var toggle_name = EventSystem.current.currentSelectedGameObject.name;
-            GameObject.Find(toggle_name + "_panel").SetActive(_bool);    
+            GameObject.Find(toggle_name + "_panel").SetActive(isOn);    
         }
-        if (_bool)
+        if (isOn)
         {
             string panel_name = EventSystem.current.currentSelectedGameObject.name + "_panel";
             GameObject panel = GameObject.Find("PanelGroup").transform.Find(panel_name).gameObject;
