@@ -25,7 +25,6 @@ public class Creator : MonoBehaviour
         float range_Z = rangeCollider.bounds.size.z;
 
         range_X = Random.Range((range_X / 2) * -1 + 1, range_X / 2-1);
-        range_Y = 0.5f;
         range_Z = Random.Range((range_Z / 2) * -1 + 1, range_Z / 2 - 1);
 
         Vector3 RandomPosition = new Vector3(range_X, range_Y, range_Z);

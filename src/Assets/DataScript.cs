@@ -27,7 +27,7 @@ public class DataScript :MonoBehaviour
 
     void Init()
     {
-        con = (new MysqlConnect()).Connection();
+        con = new MysqlConnect().Connection();
         command = new MySqlCommand();
         command.Connection = con;
         con.Open();
@@ -153,7 +153,7 @@ public class DataScript :MonoBehaviour
                         switch (data_attr[i])
                         {
                             case "as":
-                                command.CommandText = string.Format("select * from autonomous_system where asn=");
+                                command.CommandText = "select * from autonomous_system where asn=";
                                 break;
                             case "hardware":
                                 command.CommandText = string.Format("select * from {0} where hw_id=", data_attr[i]);
@@ -223,7 +223,7 @@ public class DataScript :MonoBehaviour
 
                             command.CommandText = "select * from edge where start=@start;";
                             command.Parameters.Clear();
-                            command.Parameters.AddWithValue("@start", clicked_obj.name.ToString());
+                            command.Parameters.AddWithValue("@start", clicked_obj.name);
                             reader = command.ExecuteReader();
 
                             while (reader.Read())

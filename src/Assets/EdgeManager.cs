@@ -60,11 +60,11 @@ public class EdgeManager : MonoBehaviour
     public void DrawSelectedEdge()
     {
         DestroyAllEdge();
-        MySqlConnection mysql_object = (new MysqlConnect()).Connection();
+        MySqlConnection mysql_object = new MysqlConnect().Connection();
         MySqlCommand command = new MySqlCommand();
         mysql_object.Open();
 
-        command.CommandText = string.Format("SELECT * FROM edge where end not like \"%network%\";");
+        command.CommandText = "SELECT * FROM edge where end not like \"%network%\";";
 
         command.Connection = mysql_object;
         MySqlDataReader rdr = command.ExecuteReader();
@@ -106,7 +106,7 @@ public class EdgeManager : MonoBehaviour
 
     public void CreateAllEdge()
     {
-        MySqlConnection mysql_object = (new MysqlConnect()).Connection();
+        MySqlConnection mysql_object = new MysqlConnect().Connection();
         MySqlCommand command = new MySqlCommand();
         mysql_object.Open();
 

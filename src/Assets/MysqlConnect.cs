@@ -11,8 +11,7 @@ public class MysqlConnect : MonoBehaviour
 
     public MySqlConnection Connection()
     {
-        MySqlConnection conn = new MySqlConnection(string.Format("server={0};uid={1};pwd={2};database={3};charset=utf8 ;",server_ip,db_id,db_pw,db_name));
-        return conn;
+        return new MySqlConnection(string.Format("server={0};uid={1};pwd={2};database={3};charset=utf8 ;",server_ip,db_id,db_pw,db_name));
     }
 
     // Start is called before the first frame update

@@ -70,7 +70,7 @@ public class NodeManager : MonoBehaviour
         TextMesh textMesh = node.transform.Find("ID_text").GetComponent<TextMesh>();
         textMesh.text = text;
         textMesh.fontSize = 12;
-        textMesh.color = new UnityEngine.Color(0, 0, 0, 0.5f);
+        textMesh.color = new Color(0, 0, 0, 0.5f);
         node.name = name;
     }
 
