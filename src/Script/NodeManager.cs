@@ -24,9 +24,9 @@ public class NodeManager : MonoBehaviour
         float range_Y;
         float range_Z = rangeCollider.bounds.size.z;
         
-        range_X = (Random.Range((range_X / 2) * -1 + 1, (range_X / 2) - 1));
+        range_X = Random.Range((range_X / 2) * -1 + 1, (range_X / 2) - 1);
         range_Y = 0.5f;
-        range_Z = (Random.Range((range_Z / 2) * -1 + 1, (range_Z / 2) - 1));
+        range_Z = Random.Range((range_Z / 2) * -1 + 1, (range_Z / 2) - 1);
             
         Vector3 vec = new Vector3(range_X, range_Y, range_Z);
         return originPosition + vec;
@@ -96,7 +96,7 @@ public class NodeManager : MonoBehaviour
         while(rs.Read())
         {
             asn = rs["asn"].ToString(); // AS_id
-            AS_text = string.Format("as {0}", rs["asn"].ToString()); // AS-info
+            AS_text = string.Format("as {0}", rs["asn"]); // AS-info
             draw(0, asn, AS_text);
         }
         rs.Close();
@@ -122,7 +122,7 @@ public class NodeManager : MonoBehaviour
         rs = cmd.ExecuteReader();
         while(rs.Read())
         {   
-            string sw_name = string.Format("{0} v{1}", rs["sw_name"].ToString(), rs["sw_version"].ToString()); // name이 중복이기 때문에 version도 같이받아줌
+            string sw_name = string.Format("{0} v{1}", rs["sw_name"], rs["sw_version"]); // name이 중복이기 때문에 version도 같이받아줌
             string sw_id = rs["sw_id"].ToString(); // SW_id
             draw(2, sw_id, sw_name); 
         }
