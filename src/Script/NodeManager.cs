@@ -79,8 +79,7 @@ public class NodeManager : MonoBehaviour
         // tag가 data_panel인 Panel(AS, Hardware...) 다 찾아오기
         panels = GameObject.FindGameObjectsWithTag("data_panel");
 
-        var mysql = new MysqlConnect();
-        MySqlConnection conn = mysql.Connection();
+        MySqlConnection conn = new MysqlConnect().Connection();
         MySqlCommand cmd = new MySqlCommand();
         string sql;
         string asn;
